@@ -348,7 +348,7 @@ namespace FirmwareUpdater
             }
 
             progressBarXUpdating.Value = e.ProgressPercentage;
-            progressBarXUpdating.Text = sMsg + b;
+            progressBarXUpdating.Text = sMsg;
         }
 
         bool DoesLexNeedUpdating(string sInstalled, string sOnDisc)
