@@ -33,15 +33,17 @@ namespace FirmwareUpdater.Tests
             string dir = Path.Combine(_printers, name);
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "driver"), driver);
-            File.WriteAllText(Path.Combine(dir, "status"), status);
+            if (status != null)
+            {
+                File.WriteAllText(Path.Combine(dir, "status"), status);
+            }
             return dir;
         }
 
-        Form1 ShowForm()
+        void ShowForm()
         {
             _form = new Form1();
             _form.Show();
-            return _form;
         }
 
         T Get<T>(string field)
@@ -144,10 +146,11 @@ namespace FirmwareUpdater.Tests
         }
 
         [Fact]
-        public void StatusViewShowsOldVersionsAndShortReads()
+        public void StatusViewShowsTheSelectedPrintersStatus()
         {
             MakePrinter("A", "LX900", "IDLE-1.04 03/12 0107 11");
             MakePrinter("B", "LX900", "IDLE-");
+            MakePrinter("C", "LX900", null);
             ShowForm();
             Assert.Contains("Firmware NEEDS updating!", Message);
             Assert.Contains("1.04 03/12 0107", Message);
@@ -156,6 +159,9 @@ namespace FirmwareUpdater.Tests
             Get<ComboBox>("comboBoxExPrinters").SelectedIndex = 1;
             Assert.Equal("Error: Cannot communicate with printer.  Bytes Read = 5", Message);
             Assert.False(UpdateEnabled);
+
+            Get<ComboBox>("comboBoxExPrinters").SelectedIndex = 2;
+            Assert.Equal("Error: Cannot communicate with printer.", Message);
         }
 
         [Fact]

@@ -2,6 +2,7 @@
 // Only the controls, enums and members that Form1.Designer.cs uses, drawn plainly on Windows
 // Forms controls.
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
@@ -64,7 +65,7 @@ namespace DevComponents.DotNetBar.Controls
     }
 
     /// <summary>
-    /// Draws the bar at Value (0 to 100) in ChunkColor, and its Text over it when TextVisible.
+    /// Draws the bar at Value (0 to 100), shaded from ChunkColor to ChunkColor2, and its Text over it when TextVisible.
     /// </summary>
     public class ProgressBarX : Control
     {
@@ -95,9 +96,12 @@ namespace DevComponents.DotNetBar.Controls
         protected override void OnPaint(PaintEventArgs e)
         {
             Rectangle bar = new Rectangle(0, 0, Width * _value / 100, Height);
-            using (Brush chunk = new SolidBrush(ChunkColor))
+            if (bar.Width > 0)
             {
-                e.Graphics.FillRectangle(chunk, bar);
+                using (Brush chunk = new LinearGradientBrush(bar, ChunkColor, ChunkColor2, LinearGradientMode.Vertical))
+                {
+                    e.Graphics.FillRectangle(chunk, bar);
+                }
             }
             ControlPaint.DrawBorder(e.Graphics, ClientRectangle, Color.Gray, ButtonBorderStyle.Solid);
             if (TextVisible)
