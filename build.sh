@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
-# Builds FirmwareUpdater, its stand-ins in stubs/ and its tests; `./build.sh test` then runs the
-# tests under Mono and Xvfb. What this machine lacks (Mono, Xvfb, gcc) is installed with apt-get.
+# Builds FirmwareUpdater and its stand-ins in stubs/; `./build.sh test` builds the tests too and
+# runs them under Mono and Xvfb. What this machine lacks (Mono, Xvfb, gcc) is installed with apt-get.
 set -euo pipefail
 cd "$(dirname "$0")"
 if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command -v gcc >/dev/null \
@@ -9,8 +9,10 @@ if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command
     $sudo apt-get update -qq
     $sudo apt-get install -y -qq mono-devel libmono-system-windows-forms4.0-cil xvfb xauth gcc
 fi
-dotnet build tests/FirmwareUpdater.Tests.csproj
 if [ "${1:-}" = test ]; then
+    dotnet build tests/FirmwareUpdater.Tests.csproj
     out=tests/bin/Debug/net48
     MONO_IOMAP=all xvfb-run -a mono $out/xunit.console.exe $out/FirmwareUpdater.Tests.dll -noshadow -parallel none
+else
+    dotnet build FirmwareUpdater.csproj
 fi
