@@ -360,9 +360,9 @@ namespace FirmwareUpdater
                 return false;
             }
 
-            // A one- or two-character value is the decimal form of the single PGA byte, compared
-            // as a whole number.
-            if (sInstalled.Length == 1 || sInstalled.Length == 2)
+            // A value of up to three characters is the decimal form of the single PGA byte (0-255),
+            // compared as a whole number.
+            if (sInstalled.Length <= 3)
             {
                 try
                 {
@@ -530,6 +530,10 @@ namespace FirmwareUpdater
                     }
                     else
                     {
+                        if (Convert.ToInt32(sInstalled[0]) < Convert.ToInt32(sOnDisc[0]))
+                        {
+                            return true;
+                        }
                         if (Convert.ToInt32(sInstalled[2]) > Convert.ToInt32(sOnDisc[2]))
                         {
                             return false;
@@ -791,10 +795,12 @@ namespace FirmwareUpdater
         private void buttonX1_Click(object sender, EventArgs e)
         {
             labelXMsg.Text = "";
-            // Both buttons are disabled while the worker runs. A second RunWorkerAsync on a busy
-            // worker throws, and closing mid-flash is blocked.
+            // Both buttons and the printer list are disabled while the worker runs. A second
+            // RunWorkerAsync on a busy worker throws, closing mid-flash is blocked, and the status
+            // the worker reads is not overwritten for another printer.
             buttonX1.Enabled = false;
             buttonX2.Enabled = false;
+            comboBoxExPrinters.Enabled = false;
             progressBarXUpdating.Visible = true;
             // The name is read on the UI thread and passed as the argument, so the worker does not
             // touch the combo box.
@@ -810,6 +816,7 @@ namespace FirmwareUpdater
         {
             progressBarXUpdating.Visible = false;
             buttonX2.Enabled = true;
+            comboBoxExPrinters.Enabled = true;
             UpdateUI(true);
         }
 
