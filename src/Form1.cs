@@ -42,7 +42,7 @@ namespace FirmwareUpdater
         private bool WaitForIdle(PrintLabel myPrinter, int nRetries)
         {
             LogMsg("Wait for Idle");
-            byte[] bytes = new byte[FirmwareUpdater.Properties.Settings.Default.TotalBytesToRead];;
+            byte[] bytes = new byte[FirmwareUpdater.Properties.Settings.Default.TotalBytesToRead];
             bool bIdle = false;
             uint bytesRead;
 
@@ -85,7 +85,7 @@ namespace FirmwareUpdater
             backgroundWorkerUpdateFirmware.ReportProgress(nProgress, nProgress.ToString()); 
             PrintLabel myPrinter = new PrintLabel();
             myPrinter.SPrinter = sPrinter;
-            byte[] bytes = new byte[FirmwareUpdater.Properties.Settings.Default.TotalBytesToRead]; ;
+            byte[] bytes = new byte[FirmwareUpdater.Properties.Settings.Default.TotalBytesToRead];
             uint bytesRead = 0;
 
             // If the setting cannot be read, exactly one pass is made.
@@ -605,7 +605,7 @@ namespace FirmwareUpdater
         {
             PrintLabel myPrinter = new PrintLabel();
             myPrinter.SPrinter = comboBoxExPrinters.Items[comboBoxExPrinters.SelectedIndex].ToString();
-            byte[] bytes = new byte[FirmwareUpdater.Properties.Settings.Default.TotalBytesToRead];;
+            byte[] bytes = new byte[FirmwareUpdater.Properties.Settings.Default.TotalBytesToRead];
             uint bytesRead = 0;
 
             _trace.TraceEvent(TraceEventType.Information, 1, "Update UI for "+myPrinter.SPrinter);   
