@@ -304,47 +304,47 @@ namespace FirmwareUpdater
         private void backgroundWorkerUpdateFirmware_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
             string sAttNum = (string)e.UserState;
-            string b;
+            string sAttempt;
             if (sAttNum != "0")
             {
-                b = "(Attempt "+ sAttNum + ")";
+                sAttempt = "(Attempt "+ sAttNum + ")";
             }
             else
             {
-                b = "";
+                sAttempt = "";
             }
             string sMsg = "";
             if (e.ProgressPercentage == 0)
             {
-                sMsg = "Starting Update..." + b;
+                sMsg = "Starting Update..." + sAttempt;
             }
             else if (e.ProgressPercentage == 20)
             {
-                sMsg = "Sending Update..." + b;
+                sMsg = "Sending Update..." + sAttempt;
             }
             else if (e.ProgressPercentage > 20 && e.ProgressPercentage < 50)
             {
-                sMsg = "Updating Main Board (Do not Power off unit)..." + b;
+                sMsg = "Updating Main Board (Do not Power off unit)..." + sAttempt;
             }
             else if (e.ProgressPercentage == 50)
             {
-                sMsg = "Waiting for Update..." + b;
+                sMsg = "Waiting for Update..." + sAttempt;
             }
             else if (e.ProgressPercentage == 60)
             {
-                sMsg = "Sending Update..." + b;
+                sMsg = "Sending Update..." + sAttempt;
             }
             else if (e.ProgressPercentage > 60 && e.ProgressPercentage < 90)
             {
-                sMsg = "Updating Control Board (Do not Power off unit)..." + b;
+                sMsg = "Updating Control Board (Do not Power off unit)..." + sAttempt;
             }
             else if (e.ProgressPercentage == 90)
             {
-                sMsg = "Waiting for Update..." + b;
+                sMsg = "Waiting for Update..." + sAttempt;
             }
             else if (e.ProgressPercentage == 100)
             {
-                sMsg = "Update Complete..." + b;
+                sMsg = "Update Complete..." + sAttempt;
             }
 
             progressBarXUpdating.Value = e.ProgressPercentage;
@@ -691,22 +691,22 @@ namespace FirmwareUpdater
                     }
 
                     string spaceChar = "<span align=\"left\" width=\"10\"></span>";
-                    string c = "";
-                    string r = sFW;
+                    string sLexText = "";
+                    string sFWText = sFW;
                     if (DoesFWNeedUpdating(sFW, _currentFWVersion))
                     {
-                        r = "<font Color = \"Red\">" + sFW + "</font>";
+                        sFWText = "<font Color = \"Red\">" + sFW + "</font>";
                     }
                     if (DoesLexNeedUpdating(sLex.Trim(), FirmwareUpdater.Properties.Settings.Default.LexFirmware_PGA_Ver))
                     {
-                        c = "<font Color = \"Red\">(" + sLex.Trim() + ")</font>";
+                        sLexText = "<font Color = \"Red\">(" + sLex.Trim() + ")</font>";
                     }
                     else if(!String.IsNullOrEmpty(sLex))
                     {
-                        c = "(" + sLex.Trim() + ")";
+                        sLexText = "(" + sLex.Trim() + ")";
                     }
 
-                    string sText2 = sText + "Current Version<br/>" + spaceChar + r + " " + c + "<br/><br/>";
+                    string sText2 = sText + "Current Version<br/>" + spaceChar + sFWText + " " + sLexText + "<br/><br/>";
 
                     if(!String.IsNullOrEmpty(FirmwareUpdater.Properties.Settings.Default.LexFirmware_PGA_Ver))
                     {
