@@ -78,11 +78,11 @@ namespace FirmwareUpdater
         private void backgroundWorkerUpdateFirmware_DoWork(object sender, DoWorkEventArgs e)
         {
             string sPrinter = (string)e.Argument;
-            int nProgress = 0;
+            int nAttempt = 0;
 
             LogMsg("Starting Update Process");
             
-            backgroundWorkerUpdateFirmware.ReportProgress(nProgress, nProgress.ToString()); 
+            backgroundWorkerUpdateFirmware.ReportProgress(nAttempt, nAttempt.ToString()); 
             PrintLabel myPrinter = new PrintLabel();
             myPrinter.SPrinter = sPrinter;
             byte[] bytes = new byte[FirmwareUpdater.Properties.Settings.Default.TotalBytesToRead];
@@ -98,10 +98,10 @@ namespace FirmwareUpdater
             {
             }
 
-            // nProgress here counts attempts, not percent, and is sent as the progress user state.
-            for(nProgress=0; nProgress< nTestRepeats; nProgress++)
+            // The zero-based attempt index is sent as the progress user state.
+            for(nAttempt=0; nAttempt< nTestRepeats; nAttempt++)
             {
-                LogMsg("Starting Update Process Attempt " + (nProgress+1).ToString());
+                LogMsg("Starting Update Process Attempt " + (nAttempt+1).ToString());
                 
                 if(FirmwareUpdater.Properties.Settings.Default.Reset4100BeforeUpdate)
                 {
@@ -181,7 +181,7 @@ namespace FirmwareUpdater
                             System.Threading.Thread.Sleep(100);
                         }
 
-                        backgroundWorkerUpdateFirmware.ReportProgress(20, nProgress.ToString());
+                        backgroundWorkerUpdateFirmware.ReportProgress(20, nAttempt.ToString());
                         
                         myPrinter.SFile = System.Windows.Forms.Application.StartupPath + "\\" + FirmwareUpdater.Properties.Settings.Default.LexFirmware_PGA_File;
                         LogMsg("Sending FW File: " + myPrinter.SFile);
@@ -196,12 +196,12 @@ namespace FirmwareUpdater
                             // 10 gives 20, 23, 26 … 47. It never reaches 50, so it stays in the
                             // "Updating Main Board" band. A delay of 0 skips the loop, so no
                             // division by zero happens.
-                            backgroundWorkerUpdateFirmware.ReportProgress(20 + i * 30/nSleepTime, nProgress.ToString());  
+                            backgroundWorkerUpdateFirmware.ReportProgress(20 + i * 30/nSleepTime, nAttempt.ToString());  
                             System.Threading.Thread.Sleep(1000);
                         }
                         LogMsg("Done waiting. Report Progress.");
 
-                        backgroundWorkerUpdateFirmware.ReportProgress(50, nProgress.ToString());
+                        backgroundWorkerUpdateFirmware.ReportProgress(50, nAttempt.ToString());
                         if (!WaitForIdle(myPrinter, 30))
                         {
                             LogMsg("Show Error dialog...");
@@ -228,7 +228,7 @@ namespace FirmwareUpdater
                     if(FirmwareUpdater.Properties.Settings.Default.AllowUpdateToOldVersion
                         ||  DoesFWNeedUpdating(sFW, _currentFWVersion)) 
                     {
-                        backgroundWorkerUpdateFirmware.ReportProgress(60, nProgress.ToString());
+                        backgroundWorkerUpdateFirmware.ReportProgress(60, nAttempt.ToString());
                         if (FirmwareUpdater.Properties.Settings.Default.PrinterDriver == "Slide Printer"
                             && IsNewSlideRibbonMotor(_bytes))
                         {
@@ -245,11 +245,11 @@ namespace FirmwareUpdater
                         for (int i = 0; i < nSleepTime; i++)
                         {
                             // Same scheme for 60–89. For example, 10 seconds gives 60, 63 … 87.
-                            backgroundWorkerUpdateFirmware.ReportProgress(60 + i * 30 / nSleepTime, nProgress.ToString()); 
+                            backgroundWorkerUpdateFirmware.ReportProgress(60 + i * 30 / nSleepTime, nAttempt.ToString()); 
                             System.Threading.Thread.Sleep(1000);
                         }
                         LogMsg("Done sleeping. Report Progress.");
-                        backgroundWorkerUpdateFirmware.ReportProgress(90, nProgress.ToString());
+                        backgroundWorkerUpdateFirmware.ReportProgress(90, nAttempt.ToString());
 
                         bytesRead = 0;
                         if (!WaitForIdle(myPrinter, 60))
@@ -260,7 +260,7 @@ namespace FirmwareUpdater
                         }
                         
                     }
-                    backgroundWorkerUpdateFirmware.ReportProgress(100, nProgress.ToString());
+                    backgroundWorkerUpdateFirmware.ReportProgress(100, nAttempt.ToString());
                     // This keeps the bar at 100% for 750 ms before the worker ends and
                     // RunWorkerCompleted hides it.
                     System.Threading.Thread.Sleep(750);
@@ -277,7 +277,7 @@ namespace FirmwareUpdater
                     // Only repeated test runs get the one-minute gap between attempts.
                     if (nTestRepeats > 1)
                     {
-                        LogMsg("Sleeping for 1 min after attempt " + nProgress.ToString());
+                        LogMsg("Sleeping for 1 min after attempt " + nAttempt.ToString());
                         
                         System.Threading.Thread.Sleep(60000);
                     }
