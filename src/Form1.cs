@@ -505,12 +505,12 @@ namespace FirmwareUpdater
                     {
                         return false;
                     }
+                    if (Convert.ToInt32(sInstalled[0]) < Convert.ToInt32(sOnDisc[0]))
+                    {
+                        return true;
+                    }
                     if (sInstalled.Length > 3)
                     {
-                        if (Convert.ToInt32(sInstalled[0]) < Convert.ToInt32(sOnDisc[0]))
-                        {
-                            return true;
-                        }
                         if (Convert.ToInt32(sInstalled[2]) > Convert.ToInt32(sOnDisc[2]))
                         {
                             return false;
@@ -530,10 +530,6 @@ namespace FirmwareUpdater
                     }
                     else
                     {
-                        if (Convert.ToInt32(sInstalled[0]) < Convert.ToInt32(sOnDisc[0]))
-                        {
-                            return true;
-                        }
                         if (Convert.ToInt32(sInstalled[2]) > Convert.ToInt32(sOnDisc[2]))
                         {
                             return false;
